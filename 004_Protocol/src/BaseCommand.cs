@@ -43,9 +43,9 @@ namespace Protocol
                 //Position 6+7: Length of the command and data (in bytes), L1 * 10 + L2, limits to 4+1+2+1024+2=1033 bytes per command.
                 int exLength = System.Convert.ToByte(response.Substring(5, 2));
 
-                // The declared length counts the CR LF terminator. The comparison assumes the
-                // response was received without it.
-                ValidLength = response.Length == (exLength - Environment.NewLine.Length);
+                // The declared length counts the CR LF terminator (2 characters), which the
+                // response is received without.
+                ValidLength = response.Length == (exLength - 2);
                
                 //Do we have something that is between New command (0x0D 0x0A) and CRC
                 var dataFieldLength = exLength - 4 - 1 - 2 - 2 - 2;

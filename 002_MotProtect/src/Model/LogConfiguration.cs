@@ -26,7 +26,7 @@ namespace MotProtect.Model
                 _triggerOn = value;
                 // Each trigger type sets the unit text and rounds Parameter1 to that type's
                 // precision: 0.1 A, 0.01 cosφ, 1 V.
-                if (value == Triggers.IRms)
+                if (value == Triggers.Current)
                 {
                     Parameter1Format = "A";                    
                     Parameter1 = Math.Round(Parameter1, 1);

@@ -47,6 +47,7 @@ namespace MotProtect.Ui
             this.onlineLog = new MotProtect.Ui.OnlineLogView();
             this.textStatus = new System.Windows.Forms.TextBox();
             this.btnConnect = new System.Windows.Forms.Button();
+            this.btnOptions = new System.Windows.Forms.Button();
             this.textAddress = new System.Windows.Forms.TextBox();
             this.logConfiguration = new MotProtect.Ui.LogConfigurationView();
             this.logUploader = new MotProtect.Ui.LogUploaderView();
@@ -87,6 +88,7 @@ namespace MotProtect.Ui
             this.tabGraphLog.Controls.Add(this.onlineLog);
             this.tabGraphLog.Controls.Add(this.textStatus);
             this.tabGraphLog.Controls.Add(this.btnConnect);
+            this.tabGraphLog.Controls.Add(this.btnOptions);
             this.tabGraphLog.Controls.Add(this.textAddress);
             this.tabGraphLog.Controls.Add(this.logConfiguration);
             this.tabGraphLog.Controls.Add(this.logUploader);
@@ -159,6 +161,10 @@ namespace MotProtect.Ui
             this.btnConnect.Name = "btnConnect";
             this.btnConnect.UseVisualStyleBackColor = true;
             this.btnConnect.Click += new System.EventHandler(this.btnConnect_Click);
+            resources.ApplyResources(this.btnOptions, "btnOptions");
+            this.btnOptions.Name = "btnOptions";
+            this.btnOptions.UseVisualStyleBackColor = true;
+            this.btnOptions.Click += new System.EventHandler(this.btnOptions_Click);
             // 
             // textAddress
             // 
@@ -244,6 +250,7 @@ namespace MotProtect.Ui
         private System.Windows.Forms.TabPage tabConfiguration;
         private System.Windows.Forms.TextBox textStatus;
         private System.Windows.Forms.Button btnConnect;
+        private System.Windows.Forms.Button btnOptions;
         private System.Windows.Forms.TextBox textAddress;
         private DeviceProfileView deviceProfile;
         private OnlineLogView onlineLog;

@@ -7,7 +7,6 @@ using System.IO.Ports;
 using MotProtect.Exceptions;
 using MotProtect.Properties;
 
-using MotProtect.IO;
 
 namespace MotProtect.Ui
 {

@@ -44,7 +44,7 @@ namespace MotProtect.Ui
             // is used.
             if (address == null)
             {
-                GetDevinceInfoCommand devices = _controller.GetDevices();
+                BaseCommand devices = _controller.GetDevices();
 
                 if (devices == null)
                 {

@@ -5,6 +5,7 @@ using System.Drawing;
 using NPlot;
 using System.Windows.Forms;
 using MotProtect.Model;
+using MotProtectGraph;
 
 namespace MotProtect.Ui
 {
