@@ -434,7 +434,7 @@ namespace MotProtect
             foreach (DataValue value in getDataValues.Values)
             {
 
-              GraphValue gValue = new GraphValue(LMODE, (value.IRMS / 10.0) * transformer, checkCosPhiErrors(value.PHI), value.URMS, getTrigger(curState.TimePTime, triggerTime, holdTime));
+              GraphValue gValue = new GraphValue(LMODE, (value.IRMS / 10.0) * transformer, checkCosPhiErrors(value.PHI), value.URMS, getTrigger(curState.TimePTime, holdTime, triggerTime));
               result.Add(new GraphPoint(curState.TimePTime, gValue, warningLevelA, shutoffLevelA));
               curState.TimePTime = curState.TimePTime.AddMilliseconds(DIST);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using MotProtect.Model;
 using NPlot;
+using MotProtectGraph;
 
 namespace MotProtect.Ui
 {
