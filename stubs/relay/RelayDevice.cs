@@ -17,7 +17,8 @@ namespace Relay
         private const string Software = "2.1";
         /// <summary>An online read pointer further behind the clock than this gives error 9.</summary>
         private const long MaxBehind = 60 * 100;
-        private const int Memory = 65535;
+        /// <summary>Log memory in KiB.</summary>
+        private const int Memory = 512;
         private static readonly string Broadcast = new Address(223, 223, 223, 223).ToString();
 
         /// <summary>Data length of each set request; another length is answered with error 4.</summary>
@@ -63,7 +64,7 @@ namespace Relay
             // Overwrite off, current logging, trigger on rising current at 17.0 A, no external
             // input, hold 500 ms, a sample every 20 ms, 100 samples before and 253 after the
             // trigger (353 in all, so the last telegram of a stored log is short in every mode).
-            _logging = new SetLoggingConfigCommand(address, 'N', 'I', 'I', 0, 170, 50, 2, 100, 253);
+            _logging = new SetLoggingConfigCommand(address, 'N', 'A', 'I', 0, 170, 50, 2, 100, 253);
 
             long now = Now();
             foreach (int secondsAgo in new[] { 2 * 3600, 50 * 60, 10 * 60 })
@@ -223,6 +224,8 @@ namespace Relay
             }
 
             int count = (int)Math.Min(full, available);
+            // A stored log's last telegram is kept short: the app reads on until a short one.
+            if (_actLog != 0 && available == full) count = full - 1;
             int ratio = Math.Max(1, _motor.EXTCT);
             var data = new StringBuilder();
             for (int k = 0; k < count; k++)
@@ -291,7 +294,7 @@ namespace Relay
         private int FreeMemory()
         {
             int perSample = _logging.LMODE == 'A' ? 4 : 2;
-            return Math.Max(0, Memory - _logStarts.Count * LogSamples * perSample);
+            return Math.Max(0, Memory - _logStarts.Count * LogSamples * perSample / 1024);
         }
 
         /// <summary>Operating time: minutes, 8 decimal digits.</summary>

@@ -1,8 +1,13 @@
 #!/bin/sh
-# Stand-in for the MotProtect relay (device), written for this project: puts the built relay
-# behind a pty so the app's serial code can open LINK. Builds nothing.
-# Usage: stubs/relay/start.sh [RELAY_EXE] [LINK] [SERIAL]   (foreground; add & to background)
-# Open LINK with LD_PRELOAD=.../stubs/relay/modemlines.so so Mono's SerialPort accepts the pty.
+# Stand-in for the MotProtect relay (device), written for this project: builds the solution and
+# the preload shim, puts the relay stand-in behind a pty at LINK and starts MotProtect against it.
+# Usage: stubs/relay/start.sh [SERIAL] [LINK]   (MotProtect's comPort setting must name LINK)
 ROOT=$(cd "$(dirname "$0")/../.." && pwd)
-EXE=${1:-$ROOT/stubs/relay/bin/Debug/net48/Relay.exe}
-exec socat PTY,link="${2:-/tmp/motprotect-tty}",raw,echo=0 EXEC:"mono $EXE ${3:-ABC123}"
+LINK=${2:-/tmp/motprotect-tty}
+cd "$ROOT" && dotnet build MotProtect.slnx >/dev/null || exit 1
+gcc -shared -fPIC -o stubs/relay/modemlines.so stubs/relay/modemlines.c -ldl || exit 1
+socat PTY,link="$LINK",raw,echo=0 EXEC:"mono $ROOT/stubs/relay/bin/Debug/net48/Relay.exe ${1:-ABC123}" &
+RELAY=$!
+trap 'kill $RELAY' EXIT
+while [ ! -e "$LINK" ]; do sleep 0.1; done
+cd 002_MotProtect/bin/Debug/net48 && MONO_IOMAP=all LD_PRELOAD="$ROOT/stubs/relay/modemlines.so" mono MotProtect.exe
