@@ -26,6 +26,8 @@ namespace Relay
             }
             Address address = SlaveAddressConverter.ConvertToAddress(serial);
             var device = new RelayDevice(serial, address);
+            // An optional second argument puts the relay's clock that many seconds off the PC's.
+            if (args.Length > 1) device.ClockOffset = long.Parse(args[1]) * 100;
             bool debug = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("RELAY_DEBUG"));
             if (debug)
             {

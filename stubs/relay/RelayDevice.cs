@@ -33,6 +33,12 @@ namespace Relay
         private readonly DateTime _started = DateTime.UtcNow;
         private long _clockOffset;
 
+        /// <summary>The relay's clock less the PC's, in 10 ms steps.</summary>
+        public long ClockOffset
+        {
+            set { _clockOffset = value; }
+        }
+
         private SetMotorValuesCommand _motor;
         private SetFrequencyConfigCommand _frequency;
         private SetShutoffConfigCommand _shutoff;
@@ -61,10 +67,11 @@ namespace Relay
             _shutoff = new SetShutoffConfigCommand(address, 180, 75, 225, 50, 'D');
             // Warning at 16.5 A, same pot range, hold 200 ms.
             _warning = new SetWarningConfigCommand(address, 165, 75, 225, 20, 'D');
-            // Overwrite off, current logging, trigger on rising current at 17.0 A, no external
-            // input, hold 500 ms, a sample every 20 ms, 100 samples before and 253 after the
-            // trigger (353 in all, so the last telegram of a stored log is short in every mode).
-            _logging = new SetLoggingConfigCommand(address, 'N', 'A', 'I', 0, 170, 50, 2, 100, 253);
+
+            // Overwrite off, current, cos phi and voltage logged, trigger on rising current at
+            // 17.0 A, no external input, hold 500 ms, a sample every 50 ms, 100 samples before and
+            // 253 after the trigger.
+            _logging = new SetLoggingConfigCommand(address, 'N', 'A', 'I', 0, 170, 50, 5, 100, 253);
 
             long now = Now();
             foreach (int secondsAgo in new[] { 2 * 3600, 50 * 60, 10 * 60 })

@@ -197,8 +197,8 @@ namespace MotProtect.Ui
 
         /// <summary>
         /// Called by the background refresh. An unchanged list is left alone, so the selection
-        /// stays; a changed one keeps the times already read and the selection of the log
-        /// numbers still present.
+        /// stays; a changed one keeps the times already read, and the selection and focus of the
+        /// log numbers still present.
         /// </summary>
         public void UpdateLogList(List<Log> list)
         {
@@ -216,6 +216,7 @@ namespace MotProtect.Ui
 
             Dictionary<int, Log> known = new Dictionary<int, Log>();
             List<int> selected = new List<int>();
+            Log focused = lvLogs.FocusedItem != null ? (Log)lvLogs.FocusedItem.Tag : null;
             foreach (ListViewItem item in lvLogs.Items)
             {
                 Log log = (Log)item.Tag;
@@ -241,6 +242,10 @@ namespace MotProtect.Ui
                     ListViewItem item = createItem(log);
                     lvLogs.Items.Add(item);
                     item.Selected = selected.Contains(log.Number);
+                    if (focused != null && log.Number == focused.Number)
+                    {
+                        item.Focused = true;
+                    }
                 }
             }
             finally

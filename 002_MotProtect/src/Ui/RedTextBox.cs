@@ -73,7 +73,7 @@ namespace MotProtect.Ui
             }
             else
             {
-                ResetForeColor();
+                ForeColor = SystemColors.WindowText;
             }
         }
 
