@@ -140,7 +140,7 @@ namespace NPlot
             Rectangle tickBox;
             foreach (double w in largeTicks)
             {
-                string text = string.Format(NumberFormat, w);
+                string text = TickText(w);
                 DrawTick(g, w, LargeTickSize, text, new Point(0, 0), physicalMin, physicalMax, out tickOffset, out tickBox);
                 UpdateOffsetAndBounds(ref labelOffset, ref boundingBox, tickOffset, tickBox);
             }
@@ -148,6 +148,14 @@ namespace NPlot
             {
                 DrawTick(g, w, SmallTickSize, "", new Point(0, 0), physicalMin, physicalMax, out tickOffset, out tickBox);
             }
+        }
+
+        /// <summary>
+        /// The label of a large tick at a world position.
+        /// </summary>
+        protected virtual string TickText(double world)
+        {
+            return string.Format(NumberFormat, world);
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 // Stand-in for the NPlot charting library, written for this project; not the real NPlot source.
 using System;
-using System.Collections;
-using System.Drawing;
 
 namespace NPlot
 {
@@ -52,27 +50,11 @@ namespace NPlot
         }
 
         /// <summary>
-        /// Same as the base ticks, but large tick labels come from LargeTickLabel.
+        /// Large tick labels come from LargeTickLabel.
         /// </summary>
-        protected override void DrawTicks(Graphics g, Point physicalMin, Point physicalMax, out object labelOffset, out object boundingBox)
+        protected override string TickText(double world)
         {
-            labelOffset = getDefaultLabelOffset(physicalMin, physicalMax);
-            boundingBox = null;
-            ArrayList largeTicks;
-            ArrayList smallTicks;
-            WorldTickPositions(physicalMin, physicalMax, out largeTicks, out smallTicks);
-            Point tickOffset;
-            Rectangle tickBox;
-            foreach (double w in largeTicks)
-            {
-                string text = LargeTickLabel(new DateTime((long)w));
-                DrawTick(g, w, LargeTickSize, text, new Point(0, 0), physicalMin, physicalMax, out tickOffset, out tickBox);
-                UpdateOffsetAndBounds(ref labelOffset, ref boundingBox, tickOffset, tickBox);
-            }
-            foreach (double w in smallTicks)
-            {
-                DrawTick(g, w, SmallTickSize, "", new Point(0, 0), physicalMin, physicalMax, out tickOffset, out tickBox);
-            }
+            return LargeTickLabel(new DateTime((long)world));
         }
     }
 }
