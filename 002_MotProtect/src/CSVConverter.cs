@@ -18,7 +18,7 @@ namespace MotProtect
             foreach (GraphPoint point in points)
             {
                 csv.AppendLine(string.Join(separator,
-                    point.Time.ToString("yyyy-MM-dd HH:mm:ss.fff"),
+                    point.Time.ToString("yyyy-MM-dd HH:mm:ss.fffzzz"),
                     point.Value.IRMS, point.Value.URMS, point.Value.COSPHI,
                     point.WarningLevel, point.ShutoffLevel, point.Value.TRIGGER));
             }

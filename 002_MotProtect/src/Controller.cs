@@ -303,8 +303,8 @@ namespace MotProtect
 
             // The device uses scaled integers: power and current ×10, cos φ ×1000, efficiency
             // ×100. For example, 7.5 kW gives 75 and cos φ 0.85 gives 850.
-            SendCommand(new SetMotorValuesCommand(_motProtectDevice.Address, (int)(profile.Nominal.POWER*10), profile.Nominal.VOLT, (int) (profile.Nominal.CURR*10), profile.Transformer.Value,
-                (int)(profile.Nominal.COSP * 1000), (int)(profile.Nominal.ETA * 100), convertSds(profile.Nominal.SDS)));
+            SendCommand(new SetMotorValuesCommand(_motProtectDevice.Address, (int)Math.Round(profile.Nominal.POWER*10), profile.Nominal.VOLT, (int)Math.Round(profile.Nominal.CURR*10), profile.Transformer.Value,
+                (int)Math.Round(profile.Nominal.COSP * 1000), (int)Math.Round(profile.Nominal.ETA * 100), convertSds(profile.Nominal.SDS)));
 
             SendCommand(new SetFrequencyConfigCommand(_motProtectDevice.Address, (int) (profile.PulseOutput.PPAMP*profile.Transformer.Value * 10), profile.PulseOutput.FMAX,
                 profile.PulseOutput.FMODE));
@@ -571,9 +571,9 @@ namespace MotProtect
             }
             if (configuration.TriggerOn == Triggers.CosPhi)
             {
-                // The device stores the trigger as an angle, and the cast truncates it to whole
-                // radians. For example, Acos(0.8) ≈ 0.64 is sent as 0.
-                return (int)Math.Acos(configuration.Parameter1);
+                // The device stores the trigger as an angle in whole degrees. For example,
+                // cos φ 0.9 is sent as 26.
+                return (int)Math.Round(Math.Acos(configuration.Parameter1) * 180.0 / Math.PI);
             }
             if (configuration.TriggerOn == Triggers.Voltage)
             {
@@ -700,9 +700,8 @@ namespace MotProtect
             }
             if (logConfiguration.TriggerOn == Triggers.CosPhi)
             {
-                // The reverse of Acos: only whole-radian angles come back, so cos φ values are
-                // coarse.
-                logConfiguration.Parameter1 = Math.Cos(config.TRIG);
+                // The reverse of Acos on the angle in degrees, rounded to 0.01 as TriggerOn rounds.
+                logConfiguration.Parameter1 = Math.Round(Math.Cos(config.TRIG * Math.PI / 180.0), 2);
             }
             if (logConfiguration.TriggerOn == Triggers.Voltage)
             {

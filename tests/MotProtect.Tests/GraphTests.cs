@@ -36,7 +36,7 @@ namespace MotProtect.Tests
                 Assert.Equal(new double[] { 0.8, 0.8, 0.8 }, plots[1].OrdinateData.Cast<double>());
                 Assert.Equal(new double[] { 30, 30, 30 }, plots[3].OrdinateData.Cast<double>());
                 Assert.Equal(new[] { Color.Black, Color.Red }, new[] { plots[4].Color, plots[5].Color });
-                Assert.Equal((double)start.AddMilliseconds(100).ToLocalTime().Ticks, plots[4].AbscissaData[0]);
+                Assert.Equal((double)start.AddMilliseconds(100).Ticks, plots[4].AbscissaData[0]);
             }
         }
     }

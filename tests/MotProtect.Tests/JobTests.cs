@@ -93,6 +93,7 @@ namespace MotProtect.Tests
             var presenter = new DeviceProfilePresenter(_controller) { View = view };
             presenter.SetDefaultProfile();
             view.Profile.Nominal.CURR = 12.5;
+            view.Profile.Nominal.ETA = 0.58;
             view.Profile.ShutoffLevel.LevelA = 40;
             view.Profile.WarningLevel.LevelA = 20;
 
@@ -100,6 +101,7 @@ namespace MotProtect.Tests
 
             Assert.True(view.Valid);
             Assert.Equal(12.5, view.Profile.Nominal.CURR);
+            Assert.Equal(0.58, view.Profile.Nominal.ETA);
             Assert.Equal(400, view.Profile.Nominal.VOLT);
             Assert.Equal(40, view.Profile.ShutoffLevel.LevelA);
             Assert.Equal(3, view.Profile.ShutoffLevel.PotRangeLow);
@@ -126,6 +128,13 @@ namespace MotProtect.Tests
                 new object[] { config.Resolution, config.StoreIrms, config.StoreCosphiU, config.TriggerOn, config.RasingEdge,
                     config.Parameter1, config.THold, config.PreTrigger, config.PostTrigger, config.WriteMode });
             Assert.Equal(36, config.FreeMem);
+
+            // A cos phi level goes to the relay as its angle in whole degrees and comes back.
+            view.Configuration.TriggerOn = Triggers.CosPhi;
+            view.Configuration.Parameter1 = 0.9;
+            presenter.UploadConfiguration();
+            Assert.Equal("00026", _port.Data['l'].Substring(4, 5));
+            Assert.Equal(0.9, view.Configuration.Parameter1);
         }
 
         [Fact]

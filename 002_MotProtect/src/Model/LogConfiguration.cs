@@ -109,9 +109,8 @@ namespace MotProtect.Model
         [XmlIgnore]
         public int MemorySizeSeconds
         {
-            // Uses 1024 rather than 1000 per second, unlike getBytesPerLog; a Resolution above
-            // 1024 divides by zero.
-            get { return this.MemorySizeSamples / (1024 / this.Resolution); }
+            // A Resolution above 1000 divides by zero.
+            get { return this.MemorySizeSamples / (1000 / this.Resolution); }
         }
 
         [XmlIgnore]

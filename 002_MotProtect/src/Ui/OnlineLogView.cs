@@ -155,6 +155,8 @@ namespace MotProtect.Ui
             // newest sample when the plot is refreshed.
             _timeAxis.WorldMin = curves.Time[curves.Time.Count - 1].AddSeconds(-7).Ticks;
             _timeAxis.WorldMax = curves.Time[curves.Time.Count - 1].AddMilliseconds(100).Ticks;
+            _xAxis2.WorldMin = _timeAxis.WorldMin;
+            _xAxis2.WorldMax = _timeAxis.WorldMax;
             nplot.Refresh();
             
          }
