@@ -100,13 +100,12 @@ namespace MotProtect
 
         /// <summary>
         /// Returns the first reply with valid CRC, valid length and the expected address, or null
-        /// once _cfg.AttemptsAfterError tries are used up; a zero count gives null with no reply
-        /// examined.
+        /// once the first reply and the replies to _cfg.AttemptsAfterError resends are used up.
         /// </summary>
         public BaseCommand SendCommand(BaseCommand command)
         {
             BaseCommand response = getResponse(command);
-            for (int i = 0; i < _cfg.AttemptsAfterError; i++)
+            for (int i = 0; i <= _cfg.AttemptsAfterError; i++)
             {
                 if (response != null && response.ValidCrc8 && response.ValidLength)
                 {
@@ -136,6 +135,11 @@ namespace MotProtect
                     {
                         return response;
                     }
+                }
+                // The reply to the last resend has been checked; no further resend is made.
+                if (i == _cfg.AttemptsAfterError)
+                {
+                    break;
                 }
 
                 // The pause starts only from the fourth pass, so the first retries follow each
@@ -303,23 +307,28 @@ namespace MotProtect
 
             // The device uses scaled integers: power and current ×10, cos φ ×1000, efficiency
             // ×100. For example, 7.5 kW gives 75 and cos φ 0.85 gives 850.
-            SendCommand(new SetMotorValuesCommand(_motProtectDevice.Address, (int)Math.Round(profile.Nominal.POWER*10), profile.Nominal.VOLT, (int)Math.Round(profile.Nominal.CURR*10), profile.Transformer.Value,
+            // A command the device leaves unanswered ends the upload with an error.
+            BaseCommand command = SendCommand(new SetMotorValuesCommand(_motProtectDevice.Address, (int)Math.Round(profile.Nominal.POWER*10), profile.Nominal.VOLT, (int)Math.Round(profile.Nominal.CURR*10), profile.Transformer.Value,
                 (int)Math.Round(profile.Nominal.COSP * 1000), (int)Math.Round(profile.Nominal.ETA * 100), convertSds(profile.Nominal.SDS)));
+            if (command == null) throw new WrongCommandException();
 
-            SendCommand(new SetFrequencyConfigCommand(_motProtectDevice.Address, (int) (profile.PulseOutput.PPAMP*profile.Transformer.Value * 10), profile.PulseOutput.FMAX,
+            command = SendCommand(new SetFrequencyConfigCommand(_motProtectDevice.Address, (int) (profile.PulseOutput.PPAMP*profile.Transformer.Value * 10), profile.PulseOutput.FMAX,
                 profile.PulseOutput.FMODE));
+            if (command == null) throw new WrongCommandException();
 
             // Thresholds are sent as currents on the transformer's secondary side ×10. For
             // example, LevelA 20 A with ratio 5 gives round(200/5) = 40. The pot range is a
             // fraction of rated current: 0.5 × 15 A × 10 / 5 gives 15. Hold time is sent in tens
             // of ms.
-            SendCommand(new SetShutoffConfigCommand(_motProtectDevice.Address, (int)Math.Round(profile.ShutoffLevel.LevelA*10 / profile.Transformer.Value),
+            command = SendCommand(new SetShutoffConfigCommand(_motProtectDevice.Address, (int)Math.Round(profile.ShutoffLevel.LevelA*10 / profile.Transformer.Value),
                 (int)Math.Round(profile.ShutoffLevel.PotRangeLow*10*profile.Nominal.CURR / profile.Transformer.Value), (int)Math.Round(profile.ShutoffLevel.PotRangeFull*10*profile.Nominal.CURR / profile.Transformer.Value),
                 profile.ShutoffLevel.SignalHoldTime/10, profile.ShutoffLevel.Fixed ? 'D' : 'E'));
+            if (command == null) throw new WrongCommandException();
 
-            SendCommand(new SetWarningConfigCommand(_motProtectDevice.Address, (int)Math.Round(profile.WarningLevel.LevelA * 10/ profile.Transformer.Value),
+            command = SendCommand(new SetWarningConfigCommand(_motProtectDevice.Address, (int)Math.Round(profile.WarningLevel.LevelA * 10/ profile.Transformer.Value),
                 (int)Math.Round(profile.WarningLevel.PotRangeLow *10 * profile.Nominal.CURR / profile.Transformer.Value), (int)Math.Round(profile.WarningLevel.PotRangeFull * 10 * profile.Nominal.CURR / profile.Transformer.Value),
                 profile.WarningLevel.SignalHoldTime / 10, profile.WarningLevel.Fixed ? 'D' : 'E'));
+            if (command == null) throw new WrongCommandException();
         }
 
         /// <summary>
@@ -442,7 +451,8 @@ namespace MotProtect
         {
             if (_motProtectDevice == null) throw new NotConnectedException();
 
-            SendCommand(new SetTimeValuesCommand(_motProtectDevice.Address, time, cycle));
+            BaseCommand command = SendCommand(new SetTimeValuesCommand(_motProtectDevice.Address, time, cycle));
+            if (command == null) throw new WrongCommandException();
         }
 
 
@@ -546,7 +556,7 @@ namespace MotProtect
             // Pre- and post-trigger times are turned into sample counts using 1000/Resolution as
             // samples per second, with integer division. A Resolution of 0 throws, and one above
             // 1000 gives zero counts.
-            SendCommand(new SetLoggingConfigCommand(_motProtectDevice.Address,
+            BaseCommand command = SendCommand(new SetLoggingConfigCommand(_motProtectDevice.Address,
                 configuration.WriteMode ? 'O' : 'N',
                 formatLMode(configuration),
                 formatTrisc(configuration),
@@ -556,7 +566,7 @@ namespace MotProtect
                 configuration.Resolution/10,
                 (int)(configuration.PreTrigger*(1000/configuration.Resolution)),
                 (int)(configuration.PostTrigger*(1000/configuration.Resolution))));
-
+            if (command == null) throw new WrongCommandException();
         }
 
         private int formatTrig(LogConfiguration configuration)
@@ -772,6 +782,7 @@ namespace MotProtect
                                                                  logConfig.LMODE, logConfig.TRISC, logConfig.TRIEXT,
                                                                  logConfig.TRIG, logConfig.THOLD, logConfig.DIST,
                                                                  logConfig.PRE, logConfig.POST));
+                if (result == null) throw new WrongCommandException();
             }
 
             // Polls every second while the device answers with error 'L' (still busy clearing).

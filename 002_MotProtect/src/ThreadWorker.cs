@@ -34,8 +34,9 @@ namespace MotProtect
         return;
       }
       _exit = false;
-      // Each pass runs the method, waits on the pause event, then checks the exit flag, so Stop
-      // takes effect only after the current pass ends.
+      // Each pass runs the method, waits on the pause event, then checks the exit flag and that
+      // no later Start has replaced this thread, so Stop takes effect only after the current pass
+      // ends.
       _thread = new Thread(new ThreadStart(delegate()
       {
         try
@@ -45,13 +46,16 @@ namespace MotProtect
             workingMethod();
             _waitEvent.WaitOne();
           }
-          while (!_exit);
+          while (!_exit && _thread == Thread.CurrentThread);
         }
         catch (Exception)
         {
-          // Any exception ends the loop and marks the worker stopped; the exception is not
-          // rethrown.
-          _exit = true;
+          // Any exception ends the loop and marks the worker stopped, unless a later Start has
+          // replaced this thread; the exception is not rethrown.
+          if (_thread == Thread.CurrentThread)
+          {
+            _exit = true;
+          }
         }
       }));
       // A background thread does not keep the process alive when the application exits.
@@ -66,11 +70,13 @@ namespace MotProtect
     /// </summary>
     public void Stop()
     {
-      // Stop only sets the flag; the thread leaves the loop on its own after the current pass.
+      // Stop sets the flag and lets a paused loop go on; the thread leaves the loop on its own
+      // after the current pass.
       if (_thread != null && _thread.IsAlive)
       {
         _exit = true;
         _thread = null;
+        _waitEvent.Set();
       }
     }
 

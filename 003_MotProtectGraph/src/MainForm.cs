@@ -105,11 +105,13 @@ namespace MotProtectGraph
         {
             try
             {
-                OpenFileDialog OpenFileDialog = new OpenFileDialog();
-                OpenFileDialog.Filter = "CSV Files(*.CSV)|*.csv|All files (*.*)|*.*";
-                if (OpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                using (OpenFileDialog OpenFileDialog = new OpenFileDialog())
                 {
-                    this.showgraph(OpenFileDialog.FileName);
+                    OpenFileDialog.Filter = "CSV Files(*.CSV)|*.csv|All files (*.*)|*.*";
+                    if (OpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    {
+                        this.showgraph(OpenFileDialog.FileName);
+                    }
                 }
             }
             catch (Exception ex)

@@ -49,15 +49,20 @@ namespace Protocol
                
                 //Do we have something that is between New command (0x0D 0x0A) and CRC
                 var dataFieldLength = exLength - 4 - 1 - 2 - 2 - 2;
-                //Position 8 - (9+D): Data (D = L1 * 10 + L2 - 1 - 4 - 2 ≤ 1024)
-                Data = response.Substring(7, dataFieldLength );
+                // A declared length below 11 or beyond the received characters leaves Data unset
+                // and the CRC invalid.
+                if (dataFieldLength >= 0 && 7 + dataFieldLength + 2 <= response.Length)
+                {
+                    //Position 8 - (9+D): Data (D = L1 * 10 + L2 - 1 - 4 - 2 ≤ 1024)
+                    Data = response.Substring(7, dataFieldLength );
 
-                //Position X: Check sum of the command
-                var sRealCrc8 = response.Substring(7 + dataFieldLength, 2);
+                    //Position X: Check sum of the command
+                    var sRealCrc8 = response.Substring(7 + dataFieldLength, 2);
 
-                // The CRC is recomputed from the parsed fields and compared as two uppercase hex
-                // digits.
-                ValidCrc8 = sRealCrc8 == Crc8Str;
+                    // The CRC is recomputed from the parsed fields and compared as two uppercase
+                    // hex digits.
+                    ValidCrc8 = sRealCrc8 == Crc8Str;
+                }
             }
         }
 

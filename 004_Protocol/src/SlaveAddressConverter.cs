@@ -43,11 +43,11 @@ namespace Protocol
                 return null;
             }
             byte[] s = Encoding.GetEncoding("ISO-8859-1").GetBytes(ser);
-            // Positions 3 to 5 are parsed as decimal numbers, not taken as character codes. A
-            // character that is not a digit throws here.
-            s[3] = System.Convert.ToByte(ser.Substring(3, 1));
-            s[4] = System.Convert.ToByte(ser.Substring(4, 1));
-            s[5] = System.Convert.ToByte(ser.Substring(5, 1));
+            // Positions 3 to 5 carry their value offset by 48, as ConvertToSerialNumber writes
+            // them: a digit gives its decimal value, the characters just above '9' give 10 to 15.
+            s[3] = (byte)(s[3] - 48);
+            s[4] = (byte)(s[4] - 48);
+            s[5] = (byte)(s[5] - 48);
             byte[] add = new byte[4];
             // Adding 128 sets the high bit in every address byte. ConvertToSerialNumber masks that
             // bit out, so the two methods round-trip only for addresses whose bytes have it set.

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using Communication;
 using MotProtect.Exceptions;
 using MotProtect.Model;
@@ -108,6 +111,13 @@ namespace MotProtect.Tests
             Assert.Equal(0.5, view.Profile.ShutoffLevel.ScaleStepX);
             Assert.Equal(20, view.Profile.WarningLevel.LevelA);
             Assert.Equal(2000, view.Profile.PulseOutput.FMAX);
+
+            // A level the relay never answers ends the upload with an error.
+            for (int i = 0; i < 4; i++)
+            {
+                _port.Queue('O', null);
+            }
+            Assert.Throws<WrongCommandException>(() => presenter.UploadProfile());
         }
 
         [Fact]
@@ -196,6 +206,36 @@ namespace MotProtect.Tests
             Assert.Equal(new[] { 20.0, 30.0 }, new[] { view.Warning, view.Shutoff });
             Assert.True(view.ShowIrms);
             Assert.Equal(view.Curves.Time[0].AddMilliseconds(100), view.Curves.Time[10]);
+
+            // The cos phi curve is drawn against the top axis, which follows the time window.
+            using (var onlineView = new OnlineLogView())
+            {
+                onlineView.SetGraph(view.Curves, 20, 30, true, true);
+                var nplot = (NPlot.Windows.PlotSurface2D)typeof(OnlineLogView).GetField("nplot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(onlineView);
+                Assert.Equal(new[] { nplot.XAxis1.WorldMin, nplot.XAxis1.WorldMax }, new[] { nplot.XAxis2.WorldMin, nplot.XAxis2.WorldMax });
+            }
+        }
+
+        [Fact]
+        public void WorkerStartedRightAfterStopRunsOnOneThread()
+        {
+            var worker = new ThreadWorker();
+            var threads = new HashSet<int>();
+            ThreadWorker.WorkingMethod pass = () =>
+            {
+                lock (threads) threads.Add(Thread.CurrentThread.ManagedThreadId);
+                Thread.Sleep(20);
+            };
+
+            worker.Start(pass);
+            worker.Stop();
+            worker.Start(pass);
+            Thread.Sleep(200);
+            lock (threads) threads.Clear();
+            Thread.Sleep(200);
+            worker.Stop();
+
+            lock (threads) Assert.Single(threads);
         }
 
         [Fact]
@@ -220,6 +260,24 @@ namespace MotProtect.Tests
 
             Assert.Equal(150, Assert.IsType<GetMotorValuesCommand>(reply).CURR);
             Assert.Equal("r", _port.Sent.Last());
+
+            // With one attempt after an error, the reply to that one retransmission still counts.
+            var once = new Controller(new Requester(_port), new ResponseFactory(), new Const { Attempts = 2, AttemptsAfterError = 1 }, null, null);
+            _port.Queue('m', good.Substring(0, good.Length - 2) + "00");
+            _port.Queue('r', good);
+            Assert.IsType<GetMotorValuesCommand>(once.SendCommand(new GetMotorValuesCommand(RelayPort.Relay)));
+        }
+
+        [Fact]
+        public void WaitWindowClosedRightAfterShowingIsGone()
+        {
+            var window = new ConfirmationWindowPresenter();
+
+            window.ShowWindow();
+            window.CloseWindow();
+            Thread.Sleep(1000);
+
+            Assert.Empty(Application.OpenForms.OfType<ConfirmationWindow>());
         }
 
         [Fact]

@@ -39,6 +39,39 @@ namespace MotProtect.Tests
         }
 
         [Fact]
+        public void ReplyWithASetLetterIsParsedByItsLetter()
+        {
+            var factory = new ResponseFactory();
+            BaseCommand[] sent =
+            {
+                new SetMotorValuesCommand(Relay, 75, 400, 150, 1, 850, 90, 'D'),
+                new SetFrequencyConfigCommand(Relay, 1300, 1923, 'N'),
+                new SetShutoffConfigCommand(Relay, 180, 75, 225, 50, 'D'),
+                new SetWarningConfigCommand(Relay, 165, 75, 225, 20, 'D'),
+                new SetLoggingConfigCommand(Relay, 'N', 'A', 'I', 0, 170, 50, 5, 100, 253),
+                new SetStateCommand(Relay, 1, 0x5F000000, 42),
+                new SetTimeValuesCommand(Relay, 0x5F000000, 42),
+                new SetEEPROMValueCommand(Relay, 0x10, 0x1234),
+                new BootCommand(Relay),
+                new RequestRetransmissonCommand(Relay),
+            };
+
+            var replies = new List<BaseCommand>();
+            foreach (BaseCommand command in sent)
+            {
+                BaseCommand reply = factory.GetResponse(command.ToString().TrimEnd('\r', '\n'));
+                Assert.IsType(command.GetType(), reply);
+                Assert.True(reply.ValidCrc8 && reply.ValidLength);
+                Assert.Equal(command.ToString(), reply.ToString());
+                replies.Add(reply);
+            }
+            Assert.Equal(150, ((SetMotorValuesCommand)replies[0]).CURR);
+            Assert.Equal(165, ((SetWarningConfigCommand)replies[3]).LEVEL);
+            Assert.Equal(0x5F000000, ((SetStateCommand)replies[5]).TIMEP);
+            Assert.Equal(0x1234, ((SetEEPROMValueCommand)replies[7]).EEVAL);
+        }
+
+        [Fact]
         public void WrongCrcAndWrongLengthAreFlagged()
         {
             string good = new SetTimeValuesCommand(Relay, 1, 2) { Command = 't' }.ToString().TrimEnd('\r', '\n');
@@ -52,6 +85,13 @@ namespace MotProtect.Tests
             Assert.True(lengthReply.ValidCrc8);
             Assert.False(lengthReply.ValidLength);
             Assert.Null(new ResponseFactory().GetResponse("ABC"));
+
+            // A length beyond the received characters, or below the 11 of an empty frame.
+            foreach (string cut in new[] { good.Substring(0, 9), Relay + "t05" })
+            {
+                var cutReply = new ResponseFactory().GetResponse(cut);
+                Assert.False(cutReply.ValidLength || cutReply.ValidCrc8);
+            }
         }
 
         [Fact]
@@ -60,6 +100,10 @@ namespace MotProtect.Tests
             Address address = SlaveAddressConverter.ConvertToAddress("XYZ789");
 
             Assert.Equal("XYZ789", SlaveAddressConverter.ConvertToSerialNumber(address));
+            // A 4-bit field of 10 to 15 gives a character just above '9'.
+            var wide = new Address(0x80, 0x80, 0x80, 0x9E);
+            Assert.Equal("AAA00?", SlaveAddressConverter.ConvertToSerialNumber(wide));
+            Assert.Equal(wide.ToString(), SlaveAddressConverter.ConvertToAddress("AAA00?").ToString());
             Assert.Null(SlaveAddressConverter.ConvertToAddress("Any MotProtect"));
         }
 

@@ -56,15 +56,15 @@ namespace MotProtect.Ui
       {
         return;
       }
-      // If the window is not created yet, this returns and the thread reference stays set.
-      if (_window == null)
+      // A window that is still being created is waited for, so that it is closed too.
+      while (_window == null || !_window.IsHandleCreated)
       {
-        return;
+        Thread.Sleep(1);
       }
       try
       {
-        // Close is run on the window's thread; failures are ignored, so the references are cleared
-        // anyway.
+        // Close is run on the window's thread; a window already gone is ignored, and the
+        // references are cleared.
         _window.Invoke(new MethodInvoker(_window.Close));
       }
       catch (Exception)

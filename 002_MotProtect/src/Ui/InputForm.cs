@@ -15,15 +15,16 @@ namespace MotProtect.Ui
         /// </summary>
         public static string GetInput()
         {
-            InputForm inputForm = new InputForm();
-
-            if (inputForm.ShowDialog() == DialogResult.OK)
+            using (InputForm inputForm = new InputForm())
             {
-                return inputForm.textInput.Text;
-            }
-            else
-            {
-                return null;
+                if (inputForm.ShowDialog() == DialogResult.OK)
+                {
+                    return inputForm.textInput.Text;
+                }
+                else
+                {
+                    return null;
+                }
             }
         }
     }

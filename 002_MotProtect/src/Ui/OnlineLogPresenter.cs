@@ -125,9 +125,13 @@ namespace MotProtect.Ui
             try
             {
                 List<GraphPoint> graphPoints = _controller.UpdateGraph();
-                if (_savingStarted)
+                // Locked, so that a recording being converted to CSV is not changed meanwhile.
+                lock (_savedLog)
                 {
-                    _savedLog.AddRange(graphPoints);
+                    if (_savingStarted)
+                    {
+                        _savedLog.AddRange(graphPoints);
+                    }
                 }
                 convertValues(graphPoints);
 
@@ -158,8 +162,11 @@ namespace MotProtect.Ui
             }
             else
             {
-                _savingStarted = false;
-                return _controller.ConvertToCSV(_savedLog);
+                lock (_savedLog)
+                {
+                    _savingStarted = false;
+                    return _controller.ConvertToCSV(_savedLog);
+                }
             }
         }
 

@@ -262,17 +262,19 @@ namespace MotProtect.Ui
                 btnUpdate.Enabled = true;
                 btnSaveLog.Text = MotProtect.Properties.Resources.SaveOnlineLog;
                 // Save using the Save File Dialog                    
-                SaveFileDialog saveFileDialog = new SaveFileDialog();
-                saveFileDialog.CheckPathExists = true;
-                saveFileDialog.Filter = MotProtect.Properties.Resources.CSVDialogFilter;
-                saveFileDialog.OverwritePrompt = true;
-                saveFileDialog.RestoreDirectory = true;
-                saveFileDialog.FileName = "mponline001.csv";
-                if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                using (SaveFileDialog saveFileDialog = new SaveFileDialog())
                 {
-                    // The chosen path and the presenter's file are passed on; a cancelled dialog
-                    // saves nothing.
-                    Presenter.SaveFileLog(saveFileDialog.FileName, file);
+                    saveFileDialog.CheckPathExists = true;
+                    saveFileDialog.Filter = MotProtect.Properties.Resources.CSVDialogFilter;
+                    saveFileDialog.OverwritePrompt = true;
+                    saveFileDialog.RestoreDirectory = true;
+                    saveFileDialog.FileName = "mponline001.csv";
+                    if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        // The chosen path and the presenter's file are passed on; a cancelled
+                        // dialog saves nothing.
+                        Presenter.SaveFileLog(saveFileDialog.FileName, file);
+                    }
                 }
             }
         }

@@ -23,10 +23,12 @@ namespace MotProtect.Ui
         /// </summary>
         public static bool AskConfirmation(DateTime deviceTime, DateTime pcTime)
         {
-            TimeConfirmationForm form = new TimeConfirmationForm();
-            form.lblMessage.Text = String.Format(form.lblMessage.Text, deviceTime, pcTime);
-            if (form.ShowDialog() == DialogResult.OK) return true;
-            return false;
+            using (TimeConfirmationForm form = new TimeConfirmationForm())
+            {
+                form.lblMessage.Text = String.Format(form.lblMessage.Text, deviceTime, pcTime);
+                if (form.ShowDialog() == DialogResult.OK) return true;
+                return false;
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -9,5 +9,10 @@ namespace Protocol.Commands
             // This command always sends the fixed data "R".
             Data = "R";
         }
+
+        public BootCommand(string response)
+            : base(response)
+        {
+        }
     }
 }

@@ -61,14 +61,20 @@ namespace Protocol.Commands
             FMODE = fmode;
         }
 
+        public SetFrequencyConfigCommand(string response)
+            : base(response)
+        {
+        }
+
         /// <summary>
         /// On a set command, the outgoing data is always built from the properties. The value
-        /// stored through the setter is ignored by the getter.
+        /// stored through the setter is read back only on a reply parsed from a response.
         /// </summary>
         public override string Data
         {
             get
             {
+                if (RawData != null) return base.Data;
                 // The properties must fit their widths. A value of 100000 or more for PPAMP or
                 // FMAX widens the field and shifts the fields after it.
                 return string.Format("{0:D5}{1:D5}{2}", PPAMP, FMAX, FMODE);

@@ -63,10 +63,16 @@ namespace Protocol.Commands
             POST = post;
         }
 
+        public SetLoggingConfigCommand(string response)
+            : base(response)
+        {
+        }
+
         public override string Data
         {
             get
             {
+                if (RawData != null) return base.Data;
                 // D1 does not cap TRIEXT. Values of 10 or more widen the field and shift every
                 // field after it.
                 return string.Format("{0}{1}{2}{3:D1}{4:D5}{5:D3}{6:D3}{7:D4}{8:D6}",

@@ -47,10 +47,16 @@ namespace Protocol.Commands
             CYCLE = cycle;
         }
 
+        public SetTimeValuesCommand(string response)
+            : base(response)
+        {
+        }
+
         public override string Data
         {
             get
             {
+                if (RawData != null) return base.Data;
                 // TIME is written as 8 uppercase hex digits, so it fits exactly the range of an
                 // int.
                 return string.Format("{0:X8}{1:D2}", TIME, CYCLE);

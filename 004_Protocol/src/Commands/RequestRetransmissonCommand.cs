@@ -10,5 +10,10 @@ namespace Protocol.Commands
             Address = address;
             Command = 'r';
         }
+
+        public RequestRetransmissonCommand(string response)
+            : base(response)
+        {
+        }
     }
 }

@@ -15,10 +15,16 @@ namespace Protocol.Commands
             DISPOT = dispot;
         }
 
+        public SetShutoffConfigCommand(string response)
+            : base(response)
+        {
+        }
+
         public override string Data
         {
             get
             {
+                if (RawData != null) return base.Data;
                 // This has the same 18-character layout that GetShutoffConfigCommand parses.
                 return string.Format("{0:D5}{1:D5}{2:D5}{3:D2}{4}", LEVEL, MINPOT, MAXPOT, HOLDT, DISPOT);
             }
@@ -37,6 +43,11 @@ namespace Protocol.Commands
             // This type reuses the shutoff layout and changes only the command letter.
             Command = 'W';
         }
+
+        public SetWarningConfigCommand(string response)
+            : base(response)
+        {
+        }
     }
 
     public class SetEEPROMValueCommand : GetEEPROMValueCommand
@@ -49,10 +60,16 @@ namespace Protocol.Commands
             EEVAL = eeval;
         }
 
+        public SetEEPROMValueCommand(string response)
+            : base(response)
+        {
+        }
+
         public override string Data
         {
             get
             {
+                if (RawData != null) return base.Data;
                 //String conversion is a little hackish
                 if (EEVAL < 0)
                 {

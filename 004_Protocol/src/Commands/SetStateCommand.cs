@@ -11,10 +11,16 @@ namespace Protocol.Commands
             CYCLEP = cyclep;
         }
 
+        public SetStateCommand(string response)
+            : base(response)
+        {
+        }
+
         public override string Data
         {
             get
             {
+                if (RawData != null) return base.Data;
                 // TIMEP is written as 8 hex digits to match the layout that GetStateCommand
                 // parses. Negative values give their two's complement form.
                 return string.Format("{0:D3}{1:X8}{2:D2}", ACTLOG, TIMEP, CYCLEP);
