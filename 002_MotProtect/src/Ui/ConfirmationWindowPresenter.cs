@@ -56,8 +56,9 @@ namespace MotProtect.Ui
       {
         return;
       }
-      // A window that is still being created is waited for, so that it is closed too.
-      while (_window == null || !_window.IsHandleCreated)
+      // A window that is still being created is waited for, so that it is closed too; one that
+      // the user has closed ends its thread.
+      while (_thread.IsAlive && (_window == null || !_window.IsHandleCreated))
       {
         Thread.Sleep(1);
       }
