@@ -10,7 +10,7 @@ socat PTY,link="$LINK",raw,echo=0 EXEC:"mono $ROOT/stubs/relay/bin/Debug/net48/R
 RELAY=$!
 trap 'kill $RELAY' EXIT
 while [ ! -e "$LINK" ]; do sleep 0.1; done
-cd 002_MotProtect/bin/Debug/net48 || exit 1
+cd MotProtect/bin/Debug/net48 || exit 1
 MONO_IOMAP=all LD_PRELOAD="$ROOT/stubs/relay/modemlines.so" setsid mono MotProtect.exe &
 # A restart of MotProtect (Options, Connection options) is a new process in the same process
 # group: the relay stays up until no process of that group runs any more.
