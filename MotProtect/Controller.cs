@@ -549,7 +549,7 @@ namespace MotProtect
             return configs;
         }
 
-        public void UploadСonfiguration(LogConfiguration configuration)
+        public void UploadConfiguration(LogConfiguration configuration)
         {
             if (_motProtectDevice == null) throw new NotConnectedException();
 

@@ -166,7 +166,7 @@ namespace MotProtectGraph
         }
 
         private SmallTimeAxis _timeAxis = null;
-        private IrmsLinearAxis _irsmAxis = null;
+        private IrmsLinearAxis _irmsAxis = null;
 
         /// <summary>
         /// Rebuilds all axes and interactions from scratch, because the plot surface is cleared
@@ -183,35 +183,35 @@ namespace MotProtectGraph
             _timeAxis.TicksCrossAxis = true;
             _timeAxis.TickTextNextToAxis = false;            
             nplot.XAxis1 = _timeAxis;            
-            if (_irsmAxis!=null)
+            if (_irmsAxis!=null)
             {
-                _irsmAxis = new IrmsLinearAxis(_irsmAxis.WorldMin, _irsmAxis.WorldMax);
+                _irmsAxis = new IrmsLinearAxis(_irmsAxis.WorldMin, _irmsAxis.WorldMax);
             }
             else
             {
-                _irsmAxis = new IrmsLinearAxis(0,50);
+                _irmsAxis = new IrmsLinearAxis(0,50);
             }
-            _irsmAxis.Label = "IRMS";
-            _irsmAxis.Color = Color.Green;
-            _irsmAxis.TickTextFont = new Font(_irsmAxis.TickTextFont.FontFamily, 8);            
-            if (_irsmAxis.WorldLength>=1)
+            _irmsAxis.Label = "IRMS";
+            _irmsAxis.Color = Color.Green;
+            _irmsAxis.TickTextFont = new Font(_irmsAxis.TickTextFont.FontFamily, 8);            
+            if (_irmsAxis.WorldLength>=1)
             {
-                _irsmAxis.LargeTickStep = 0.1;
+                _irmsAxis.LargeTickStep = 0.1;
             }
             // The last i that fits wins, so the step becomes the length divided by the largest
             // divisor up to 10, truncated: a 0 to 50 range gives a step of 5.
             for (int i = 2; i <= 10; i++)
             {
-                if (_irsmAxis.WorldLength >= i)
+                if (_irmsAxis.WorldLength >= i)
                 {
-                    _irsmAxis.LargeTickStep = System.Math.Truncate(_irsmAxis.WorldLength / i);
+                    _irmsAxis.LargeTickStep = System.Math.Truncate(_irmsAxis.WorldLength / i);
                 }
             }
-            if (_irsmAxis.LargeTickStep <= 0)
+            if (_irmsAxis.LargeTickStep <= 0)
             {
-                _irsmAxis.LargeTickStep = 0.1;
+                _irmsAxis.LargeTickStep = 0.1;
             }
-            nplot.YAxis1 = _irsmAxis;
+            nplot.YAxis1 = _irmsAxis;
             
             CosPhiLinearAxis cosPhiAxis = new CosPhiLinearAxis(0, 1);
             cosPhiAxis.Label = "cosφ";
@@ -273,14 +273,14 @@ namespace MotProtectGraph
                         // Trigger markers are vertical dotted lines from 0 to 90% of the current
                         // IRMS axis maximum at the sample's time; "T" is drawn black and "H" red,
                         // other values draw nothing.
-                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irsmAxis.WorldMax * 0.9 }, new List<double>() { (double)curves.Time[i].Ticks, (double)curves.Time[i].Ticks });
+                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irmsAxis.WorldMax * 0.9 }, new List<double>() { (double)curves.Time[i].Ticks, (double)curves.Time[i].Ticks });
                         trigger.Color = Color.Black;
                         trigger.Pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         nplot.Add(trigger);
                     }
                     if (curves.TRIGGER[i] == "H")
                     {
-                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irsmAxis.WorldMax * 0.9 }, new List<double>() { (double)curves.Time[i].Ticks, (double)curves.Time[i].Ticks });
+                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irmsAxis.WorldMax * 0.9 }, new List<double>() { (double)curves.Time[i].Ticks, (double)curves.Time[i].Ticks });
                         trigger.Color = Color.Red;
                         trigger.Pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;                        
                         nplot.Add(trigger);

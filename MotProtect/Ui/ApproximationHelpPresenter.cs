@@ -68,7 +68,7 @@ namespace MotProtect.Ui
             if (motorInfo == null) return;
             // Loaded values are the reference for the Changed flags.
             motorInfo.SetAllNotChanged();
-            View.SerCurrentMotorInfo(motorInfo, false);
+            View.SetCurrentMotorInfo(motorInfo, false);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace MotProtect.Ui
                                  };
             calculate(info);
             info.SetAllNotChanged();
-            View.SerCurrentMotorInfo(info, false);
+            View.SetCurrentMotorInfo(info, false);
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace MotProtect.Ui
             MotorInfo info = View.GetCurrentMotorInfo();
             calculate(info);
             info.SetAllNotChanged();
-            View.SerCurrentMotorInfo(info, false);
+            View.SetCurrentMotorInfo(info, false);
         }
 
         #endregion

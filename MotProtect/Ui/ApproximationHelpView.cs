@@ -118,7 +118,7 @@ namespace MotProtect.Ui
 
         #region IApproximationHelpView Members
 
-        public void SerCurrentMotorInfo(MotorInfo motorInfo, bool valid)
+        public void SetCurrentMotorInfo(MotorInfo motorInfo, bool valid)
         {
             _motorInfo = motorInfo;
             if (motorInfo == null) return;

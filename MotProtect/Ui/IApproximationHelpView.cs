@@ -11,7 +11,7 @@ namespace MotProtect.Ui
     /// <summary>
     /// valid tells the view whether the shown motor data passed checks.
     /// </summary>
-    void SerCurrentMotorInfo(MotorInfo motorInfo, bool valid);
+    void SetCurrentMotorInfo(MotorInfo motorInfo, bool valid);
     MotorInfo GetCurrentMotorInfo();
     void SetMotorList(Dictionary<string, MotorInfo> motors);
   }

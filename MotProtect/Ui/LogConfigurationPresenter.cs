@@ -89,7 +89,7 @@ namespace MotProtect.Ui
             LogConfiguration configuration = View.GetCurrentConfiguration();
             if (configuration != null)
             {
-                _controller.UploadСonfiguration(configuration);
+                _controller.UploadConfiguration(configuration);
                 // Waits one second between upload and read-back, so the view shows what the device
                 // returned.
                 System.Threading.Thread.Sleep(1000);

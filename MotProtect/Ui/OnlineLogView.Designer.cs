@@ -159,7 +159,7 @@ namespace MotProtect.Ui
         private Label lblCosPhi;
         private Label lblVoltage;
         private SmallTimeAxis _timeAxis;
-        private IrmsLinearAxis _irsmAxis;
+        private IrmsLinearAxis _irmsAxis;
         private CosPhiLinearAxis _cospAxis;
         private LinearAxis _xAxis2;
 

@@ -42,10 +42,10 @@ namespace MotProtect.Ui
             _timeAxis.TicksCrossAxis = true;
             _timeAxis.TickTextNextToAxis = false;
 
-            _irsmAxis = new IrmsLinearAxis(0,50);
-            _irsmAxis.Label = "IRMS";
-            _irsmAxis.Color = Color.Green;
-            _irsmAxis.TickTextFont = new Font(_irsmAxis.TickTextFont.FontFamily, 8);
+            _irmsAxis = new IrmsLinearAxis(0,50);
+            _irmsAxis.Label = "IRMS";
+            _irmsAxis.Color = Color.Green;
+            _irmsAxis.TickTextFont = new Font(_irmsAxis.TickTextFont.FontFamily, 8);
 
             _cospAxis = new CosPhiLinearAxis(0.0, 1.0);
             _cospAxis.Label = "cosφ";            
@@ -69,25 +69,25 @@ namespace MotProtect.Ui
         private void drawNPlot(bool showCosPhi, bool showIrms)
         {
             nplot.XAxis1 = _timeAxis;
-            if (_irsmAxis.WorldLength >= 1)
+            if (_irmsAxis.WorldLength >= 1)
             {
-                _irsmAxis.LargeTickStep = 0.1;
+                _irmsAxis.LargeTickStep = 0.1;
             }
             // Picks the IRMS tick step as the axis length divided by the largest whole divisor up
             // to 10 that still fits. Example: a length of 55 ends on 55/10 truncated = 5.
-            for (int i = 2; (_irsmAxis.WorldLength >= i) && (i <= 10); i++)
+            for (int i = 2; (_irmsAxis.WorldLength >= i) && (i <= 10); i++)
             {
-                _irsmAxis.LargeTickStep = Math.Truncate( _irsmAxis.WorldLength / i);
+                _irmsAxis.LargeTickStep = Math.Truncate( _irmsAxis.WorldLength / i);
             }
             // Truncation gives 0 when the length is under 2, so fall back to 0.1 rather than leave
             // a zero step.
-            if (_irsmAxis.LargeTickStep <= 0)
+            if (_irmsAxis.LargeTickStep <= 0)
             { 
-                _irsmAxis.LargeTickStep = 0.1;
+                _irmsAxis.LargeTickStep = 0.1;
             }
             
-            _irsmAxis.Hidden = !showIrms;
-            nplot.YAxis1 = _irsmAxis;
+            _irmsAxis.Hidden = !showIrms;
+            nplot.YAxis1 = _irmsAxis;
 
             _cospAxis.Hidden = !showCosPhi;
             nplot.YAxis2 = _cospAxis;
@@ -114,13 +114,13 @@ namespace MotProtect.Ui
 
             // Y range defaults to 10% above the shutoff level so the red line stays visible.
             // Example: shutoff 20 gives a max of 22.
-            _irsmAxis.WorldMax = shutoffLevel * 1.1;
-            _irsmAxis.WorldMin = 0;
+            _irmsAxis.WorldMax = shutoffLevel * 1.1;
+            _irmsAxis.WorldMin = 0;
             double max = getMaxValue(curves.IRMS);
             // A sample above that range widens the axis to three times the peak, leaving headroom.
-            if (max > _irsmAxis.WorldMax)
+            if (max > _irmsAxis.WorldMax)
             {
-                _irsmAxis.WorldMax = max * 3;
+                _irmsAxis.WorldMax = max * 3;
             }
 
             // Needs at least one time sample; an empty Time list throws here. Window is 7 s back
@@ -184,23 +184,23 @@ namespace MotProtect.Ui
         {
             // Each level is a two-point horizontal line from the window start to its end at a
             // constant value.
-            List<double> list = new List<double>();
-            list.Add(warningLevel);
-            list.Add(warningLevel);
+            List<double> warning = new List<double>();
+            warning.Add(warningLevel);
+            warning.Add(warningLevel);
             List<double> xAxis = new List<double>();
             xAxis.Add(_timeAxis.WorldMin);
             xAxis.Add(_timeAxis.WorldMax);
 
-            LinePlot plot = new LinePlot(list, xAxis);            
-            plot.Color = Color.Orange;
-            nplot.Add(plot);
+            LinePlot warningPlot = new LinePlot(warning, xAxis);            
+            warningPlot.Color = Color.Orange;
+            nplot.Add(warningPlot);
             
-            List<double> list2 = new List<double>();
-            list2.Add(shutoffLevel);
-            list2.Add(shutoffLevel);
-            LinePlot plot2 = new LinePlot(list2, xAxis);
-            plot2.Color = Color.Red;
-            nplot.Add(plot2);
+            List<double> shutoff = new List<double>();
+            shutoff.Add(shutoffLevel);
+            shutoff.Add(shutoffLevel);
+            LinePlot shutoffPlot = new LinePlot(shutoff, xAxis);
+            shutoffPlot.Color = Color.Red;
+            nplot.Add(shutoffPlot);
         }
 
         #endregion

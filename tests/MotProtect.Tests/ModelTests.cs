@@ -133,7 +133,7 @@ namespace MotProtect.Tests
             public void SetCurrentProfile(DeviceProfile deviceProfile, bool valid) { Profile = deviceProfile; }
             public void SetProfileList(Dictionary<string, DeviceProfile> profiles) { Profiles = profiles; }
             public MotorInfo GetCurrentMotorInfo() { return Motor; }
-            public void SerCurrentMotorInfo(MotorInfo motorInfo, bool valid) { Motor = motorInfo; }
+            public void SetCurrentMotorInfo(MotorInfo motorInfo, bool valid) { Motor = motorInfo; }
             public void SetMotorList(Dictionary<string, MotorInfo> motors) { Motors = motors; }
             public LogConfiguration GetCurrentConfiguration() { return Configuration; }
             public void SetCurrentConfiguration(LogConfiguration logConfiguration, bool valid) { Configuration = logConfiguration; }
