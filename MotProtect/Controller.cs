@@ -289,9 +289,7 @@ namespace MotProtect
                 using(FileStream file = new FileStream(path, FileMode.Open))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof (T));
-                    T profile = xmlSerializer.Deserialize(file) as T;
-
-                    return profile;  
+                    return xmlSerializer.Deserialize(file) as T;
                 }
             }
             catch (Exception)
@@ -491,8 +489,7 @@ namespace MotProtect
             var device = GetTime();
             DateTime devTime = UnixTimeCoverter.ConvertFromUnixTime(device.TIME);
             devTime = devTime.AddMilliseconds(device.CYCLE*10);
-            var lag = DateTime.Now - devTime;
-            return lag;
+            return DateTime.Now - devTime;
         }
 
 

@@ -132,13 +132,12 @@ namespace MotProtect
       }
 
       // Written to the field directly, which bypasses the check in the ACTLOG setter.
-      _actlog = (int)getState.ACTLOG;
+      _actlog = getState.ACTLOG;
 
       State state = new State();
       // Device-to-PC clock lag, added to the online timestamps.
-      TimeSpan timeLag = _controller.GetTimeLag();
-      state.TimeLag = timeLag;
-      state.TimePTime = UnixTimeCoverter.ConvertFromUnixTime((int)getState.TIMEP);
+      state.TimeLag = _controller.GetTimeLag();
+      state.TimePTime = UnixTimeCoverter.ConvertFromUnixTime(getState.TIMEP);
       // it seems device have some bug and could send non even CYCLEP
       if (getState.CYCLEP % 2 == 1)
       {
@@ -317,7 +316,7 @@ namespace MotProtect
         BaseCommand cmd;
         // A pointer of 0,0 selects the start of the log; reading the state back gives the time of
         // its first sample.
-        cmd = cmd = _controller.SendCommand(new SetStateCommand(address, i, 0, 0));
+        cmd = _controller.SendCommand(new SetStateCommand(address, i, 0, 0));
         cmd = _controller.SendCommand(new GetStateCommand(address));
         GetStateCommand getState = cmd as GetStateCommand;
         if (getState == null)
@@ -326,8 +325,8 @@ namespace MotProtect
           return null;
         }
 
-        ACTLOG = (int)getState.ACTLOG;
-        DateTime dt = UnixTimeCoverter.ConvertFromUnixTime((int)getState.TIMEP);
+        ACTLOG = getState.ACTLOG;
+        DateTime dt = UnixTimeCoverter.ConvertFromUnixTime(getState.TIMEP);
         // it seems device have some bug and could send non even CYCLEP
         if (getState.CYCLEP % 2 == 1)
         {
@@ -348,7 +347,7 @@ namespace MotProtect
       _address = address;
       lock (_stateLocker)
       {
-        ACTLOG = (int)log.Number;
+        ACTLOG = log.Number;
         BaseCommand cmd = _controller.SendCommand(new GetLoggingConfigCommand(address));
         GetLoggingConfigCommand getLoggingConfig = cmd as GetLoggingConfigCommand;
         if (getLoggingConfig == null)
@@ -369,9 +368,9 @@ namespace MotProtect
           throw new WrongCommandException();
         }
 
-        ACTLOG = (int)getState.ACTLOG;
+        ACTLOG = getState.ACTLOG;
         State curState = new State();
-        curState.TimePTime = UnixTimeCoverter.ConvertFromUnixTime((int)getState.TIMEP);
+        curState.TimePTime = UnixTimeCoverter.ConvertFromUnixTime(getState.TIMEP);
         // it seems device have some bug and could send non even CYCLEP
         if (getState.CYCLEP % 2 == 1)
         {

@@ -63,7 +63,6 @@ namespace MotProtect
         private static void runProgram()
         {
             Const cfg = new Const();
-            IComPort comPort;
 
             // An unknown culture name throws CultureNotFoundException, an ArgumentException, which
             // leads to the options dialog.
@@ -74,9 +73,8 @@ namespace MotProtect
             // The same port object serves as the Requester's IComPort and is also handed to the
             // Controller directly.
             DebugComPort port = new DebugComPort(cfg.ComPort, cfg.Rts, cfg.Dtr);
-            comPort = port;
 
-            Controller controller = new Controller(new Requester(comPort), new ResponseFactory(), cfg, new ConfirmationWindowPresenter(), port);
+            Controller controller = new Controller(new Requester(port), new ResponseFactory(), cfg, new ConfirmationWindowPresenter(), port);
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

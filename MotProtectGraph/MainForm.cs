@@ -105,12 +105,12 @@ namespace MotProtectGraph
         {
             try
             {
-                using (OpenFileDialog OpenFileDialog = new OpenFileDialog())
+                using (OpenFileDialog openFileDialog = new OpenFileDialog())
                 {
-                    OpenFileDialog.Filter = "CSV Files(*.CSV)|*.csv|All files (*.*)|*.*";
-                    if (OpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    openFileDialog.Filter = "CSV Files(*.CSV)|*.csv|All files (*.*)|*.*";
+                    if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
-                        this.showgraph(OpenFileDialog.FileName);
+                        this.showgraph(openFileDialog.FileName);
                     }
                 }
             }
@@ -247,8 +247,8 @@ namespace MotProtectGraph
                 // Both bounds come from the first and last segments, not the current one, and pad
                 // the full range by 100 ms on each side; they are rewritten on every non-empty
                 // segment with the same result.
-                _timeAxis.WorldMin = (double)allcurves[0].Time[     0                        ].AddMilliseconds(-100).Ticks;
-                _timeAxis.WorldMax = (double)allcurves[allcurves.Count-1].Time[allcurves[allcurves.Count - 1].Time.Count - 1].AddMilliseconds(100).Ticks;
+                _timeAxis.WorldMin = allcurves[0].Time[     0                        ].AddMilliseconds(-100).Ticks;
+                _timeAxis.WorldMax = allcurves[allcurves.Count-1].Time[allcurves[allcurves.Count - 1].Time.Count - 1].AddMilliseconds(100).Ticks;
 
                 NPlot.LinePlot  series   = new NPlot.LinePlot( curves.IRMS    , curves.Time );
                 series.Color = Color.Green;
@@ -273,14 +273,14 @@ namespace MotProtectGraph
                         // Trigger markers are vertical dotted lines from 0 to 90% of the current
                         // IRMS axis maximum at the sample's time; "T" is drawn black and "H" red,
                         // other values draw nothing.
-                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irmsAxis.WorldMax * 0.9 }, new List<double>() { (double)curves.Time[i].Ticks, (double)curves.Time[i].Ticks });
+                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irmsAxis.WorldMax * 0.9 }, new List<double>() { curves.Time[i].Ticks, curves.Time[i].Ticks });
                         trigger.Color = Color.Black;
                         trigger.Pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         nplot.Add(trigger);
                     }
                     if (curves.TRIGGER[i] == "H")
                     {
-                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irmsAxis.WorldMax * 0.9 }, new List<double>() { (double)curves.Time[i].Ticks, (double)curves.Time[i].Ticks });
+                        LinePlot trigger = new LinePlot(new List<double>() { 0, _irmsAxis.WorldMax * 0.9 }, new List<double>() { curves.Time[i].Ticks, curves.Time[i].Ticks });
                         trigger.Color = Color.Red;
                         trigger.Pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;                        
                         nplot.Add(trigger);

@@ -45,26 +45,25 @@ namespace MotProtectGraph
             ArrayList wtps;
             ArrayList wts;
 
-            Point labelOffsetCalc = new Point(0,12);
-            labelOffset = labelOffsetCalc;
+            labelOffset = new Point(0,12);
             boundingBox = null;
 
             WorldTickPositions(physicalMin, physicalMax, out wtps, out wts);
                                     
-            TimeSpan WorldLength = new TimeSpan(((long)WorldMax) - ((long)WorldMin));
+            TimeSpan span = new TimeSpan(((long)WorldMax) - ((long)WorldMin));
             DateTime dtMin = new DateTime((long)WorldMin);
             DateTime dtMax = new DateTime((long)WorldMax);
             // Under 2 seconds of span, the base tick positions are replaced by fixed steps: 100 ms
             // below 0.5 s, 200 ms below 1 s, otherwise 500 ms.
-            if (WorldLength<new TimeSpan(0,0,0,2,0))
+            if (span<new TimeSpan(0,0,0,2,0))
             {
                 double timeStep = 500;
                 wtps.Clear();
-                if (WorldLength < new TimeSpan(0, 0, 0, 0, 500))
+                if (span < new TimeSpan(0, 0, 0, 0, 500))
                 {
                     timeStep = 100;
                 }
-                else if (WorldLength < new TimeSpan(0, 0, 0, 1, 0))
+                else if (span < new TimeSpan(0, 0, 0, 1, 0))
                 {
                     timeStep = 200;
                 }

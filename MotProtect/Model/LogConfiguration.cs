@@ -119,7 +119,7 @@ namespace MotProtect.Model
             get 
             {                
                 // Whole logs that fit in free memory, with FreeMem counted in KiB.
-                return (int)Math.Floor((double)((double)(FreeMem) * 1024.0 / (double)getBytesPerLog()));
+                return (int)Math.Floor(FreeMem * 1024.0 / getBytesPerLog());
             }
         }
         #endregion

@@ -94,9 +94,8 @@ namespace MotProtect.Ui
         /// </summary>
         public Dictionary<string, MotorInfo> GetMotors()
         {
-            var motors = _controller.GetMotors();
-            _motors = motors;
-            return motors;
+            _motors = _controller.GetMotors();
+            return _motors;
         }
 
         public void CopyToProfile()

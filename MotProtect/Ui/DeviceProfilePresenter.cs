@@ -71,9 +71,8 @@ namespace MotProtect.Ui
         /// </summary>
         public Dictionary<string, DeviceProfile> GetProfiles()
         {
-            var profiles = _controller.GetProfiles();
-            _profiles = profiles;
-            return profiles;
+            _profiles = _controller.GetProfiles();
+            return _profiles;
         }
 
         public void SetDefaultProfile()

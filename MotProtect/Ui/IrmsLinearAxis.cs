@@ -26,7 +26,7 @@ namespace MotProtect.Ui
 
             // The check above guards against subclasses, whose extra state this copy would not
             // include.
-            DoClone((NPlot.LinearAxis)this, linAxis);
+            DoClone(this, linAxis);
 
             return linAxis;
         }

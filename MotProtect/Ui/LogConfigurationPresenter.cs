@@ -113,9 +113,8 @@ namespace MotProtect.Ui
         /// </summary>
         public Dictionary<string, LogConfiguration> GetConfigurations()
         {
-            var configurations = _controller.GetConfigurations();
-            _configurations = configurations;
-            return configurations;
+            _configurations = _controller.GetConfigurations();
+            return _configurations;
         }
         #endregion
 

@@ -117,9 +117,9 @@ namespace MotProtect.Ui
         {
             try
             {
-                ConnectOptionsForm _formConnectOptions = new ConnectOptionsForm();
+                ConnectOptionsForm formConnectOptions = new ConnectOptionsForm();
 
-                if (_formConnectOptions.ShowDialog() == DialogResult.OK)
+                if (formConnectOptions.ShowDialog() == DialogResult.OK)
                 {
                     // Connection options take effect only on restart, so the application restarts
                     // after OK.

@@ -168,10 +168,9 @@ namespace MotProtect.Ui
             double max = 0;
             foreach (double x in list)
             {        
-                double current = x;
-                if (current > max)
+                if (x > max)
                 {
-                    max = current;
+                    max = x;
                 }
             }
             return max;

@@ -43,9 +43,8 @@ namespace MotProtect.Ui
         {
             _sds = value;
 
-            // Zero is tested by its numeric value and handled like Delta: button released,
-            // checkbox cleared.
-            if ((int)value == 0)
+            // Delta: button released, checkbox cleared.
+            if (value == SDSList.Delta)
             {
                 setBtnState(false);
                 chbStar.Checked = false;
