@@ -514,7 +514,7 @@ namespace MotProtect
 
         public Dictionary<string, MotorInfo> GetMotors()
         {
-            Dictionary<string, MotorInfo> profs = new Dictionary<string, MotorInfo>();
+            Dictionary<string, MotorInfo> motors = new Dictionary<string, MotorInfo>();
             DirectoryInfo dir = new DirectoryInfo(@".\Motors");
             FileInfo[] files = dir.GetFiles("*.xml");
             MotorInfo info;
@@ -523,10 +523,10 @@ namespace MotProtect
                 info = GetFromFile<MotorInfo>(file.FullName);
                 if (info != null)
                 {
-                    profs.Add(file.FullName, info);
+                    motors.Add(file.FullName, info);
                 }
             }
-            return profs;
+            return motors;
         }
 
         public Dictionary<string, LogConfiguration> GetConfigurations()
@@ -534,13 +534,13 @@ namespace MotProtect
             Dictionary<string, LogConfiguration> configs = new Dictionary<string, LogConfiguration>();
             DirectoryInfo dir = new DirectoryInfo(@".\Configurations");
             FileInfo[] files = dir.GetFiles("*.xml");
-            LogConfiguration info;
+            LogConfiguration configuration;
             foreach (FileInfo file in files)
             {
-                info = GetFromFile<LogConfiguration>(file.FullName);
-                if (info != null)
+                configuration = GetFromFile<LogConfiguration>(file.FullName);
+                if (configuration != null)
                 {
-                    configs.Add(file.FullName, info);
+                    configs.Add(file.FullName, configuration);
                 }
             }
             return configs;

@@ -90,9 +90,9 @@ namespace MotProtect
       int cyclep = 0;
       if (OnlineState == null)
       {
-        GetTimeValuesCommand GetTimeCmd = _controller.GetTime();
-        timep = GetTimeCmd.TIME;
-        cyclep = GetTimeCmd.CYCLE;
+        GetTimeValuesCommand getTime = _controller.GetTime();
+        timep = getTime.TIME;
+        cyclep = getTime.CYCLE;
         if (_cfg.ShowErrorsConsole && ACTLOG == -1)
         {
           DateTime dt = UnixTimeCoverter.ConvertFromUnixTime(timep);

@@ -29,9 +29,9 @@ namespace Protocol.Crc
             var values = Encoding.GetEncoding("ISO-8859-1").GetBytes(value);
             // The CRC starts at 0xFF, so an empty string yields 0xFF.
             byte crc8 = 0xFF;
-            foreach (var retVal in values)
+            foreach (var code in values)
             {
-                crc8 = CRC8(retVal, crc8);
+                crc8 = CRC8(code, crc8);
             }
             return crc8;
         }
