@@ -424,8 +424,8 @@ namespace MotProtect.Ui
         }
 
         /// <summary>
-        /// MemorySizeSeconds divides by 1024 / Resolution and NumberOfLogs by 1000 / Resolution
-        /// (integer division), so each is shown only when its divisor is not zero.
+        /// MemorySizeSeconds divides by 1000 / Resolution (integer division), so it is shown only
+        /// when that divisor is not zero; NumberOfLogs only when Resolution is not zero.
         /// </summary>
         private void showCalculated(LogConfiguration configuration)
         {
@@ -433,7 +433,7 @@ namespace MotProtect.Ui
             lblMemorySizeSamples.Text = configuration.MemorySizeSamples.ToString();
 
             int resolution = configuration.Resolution;
-            if (resolution != 0 && 1024 / resolution != 0)
+            if (resolution != 0 && 1000 / resolution != 0)
             {
                 lblMemorySizeSeconds.Text = configuration.MemorySizeSeconds.ToString();
             }

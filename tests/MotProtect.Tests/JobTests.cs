@@ -148,6 +148,17 @@ namespace MotProtect.Tests
         }
 
         [Fact]
+        public void ConfigurationViewShowsNoSecondsAboveOneSampleASecond()
+        {
+            using (var view = new LogConfigurationView())
+            {
+                view.SetCurrentConfiguration(new LogConfiguration { Resolution = 1010, StoreIrms = true, FreeMem = 36 }, true);
+                var seconds = (Label)typeof(LogConfigurationView).GetField("lblMemorySizeSeconds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                Assert.Equal("-", seconds.Text);
+            }
+        }
+
+        [Fact]
         public void LogListShowsEachLogWithItsStartTime()
         {
             connect();
